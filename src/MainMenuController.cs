@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class MainMenuController : MonoBehaviour
+{
+    public void PlayGame()
+    {
+        // Scene name must match an entry in the build settings.
+        Application.LoadLevel("MainGame");
+    }
+}
