@@ -7,6 +7,10 @@ using UnityEngine;
 public class ControllerPila : MonoBehaviour {
     public static int contadorPila = 0;
     public int monitor = 0;
+    void Start() {
+        contadorPila = 0;
+    }
+
     void Update() {
         monitor = contadorPila;
 

@@ -67,6 +67,7 @@ public class RomperObj : MonoBehaviour
                     for(int i = idPila; i < lengthPila; i++) {
                         Break(i);
                     }
+                    ControllerPila.contadorPila = idPila;
                 }
             }
             catch (System.NullReferenceException) {
