@@ -190,8 +190,8 @@ public static class Host
     static GameObject Find(string name) => Engine.objects.LastOrDefault(g => g.name == name);
 
     // A loose piece or breaker has started (its Start set selfObject) and not yet touched anything.
-    static bool LoosePiece(GameObject g) => g.GetComponent<UnirObjetos>() is UnirObjetos u && u.selfObject != null && !u.joined && !u.stopped;
-    static bool LooseBreaker(GameObject g) => g.GetComponent<RomperObj>() is RomperObj r && r.selfObject != null && !r.touched;
+    public static bool LoosePiece(GameObject g) => g.GetComponent<UnirObjetos>() is UnirObjetos u && u.selfObject != null && !u.joined && !u.stopped;
+    public static bool LooseBreaker(GameObject g) => g.GetComponent<RomperObj>() is RomperObj r && r.selfObject != null && !r.touched;
 
     static GameObject Top() => ControllerPila.contadorPila > 0 ? Stacked((ControllerPila.contadorPila - 1).ToString()) : Find("Pila");
 

@@ -32,21 +32,17 @@ public class GameTests
     static GameObject[] Clones(float x) => Engine.objects.Where(g => g.name.EndsWith("(Clone)") && g.transform.position.x == x).ToArray();
 
     // Runs frames until a loose item of that kind is there, and returns the newest, as the commands take it.
-    static GameObject Loose<T>() where T : MonoBehaviour
+    static GameObject Loose(Func<GameObject, bool> loose)
     {
         for (int frames = 0; frames < 2000; frames++, Engine.Step())
-        {
-            var item = Engine.objects.LastOrDefault(g => g.GetComponent<T>() is UnirObjetos u && u.selfObject != null && !u.joined && !u.stopped
-                || g.GetComponent<T>() is RomperObj r && r.selfObject != null && !r.touched);
-            if (item != null) return item;
-        }
+            if (Engine.objects.LastOrDefault(loose) is GameObject item) return item;
         throw new InvalidOperationException("nothing loose");
     }
 
     static void Stack(int count)
     {
         Engine.Step();
-        while (ControllerPila.contadorPila < count && Loose<UnirObjetos>() != null) Run("catch");
+        while (ControllerPila.contadorPila < count && Loose(Host.LoosePiece) != null) Run("catch");
     }
 
     [Fact]
@@ -129,10 +125,11 @@ public class GameTests
     public void A_missed_piece_is_destroyed_and_the_count_stays()
     {
         Stack(1);
-        var piece = Loose<UnirObjetos>();
+        var piece = Loose(Host.LoosePiece);
         Run("miss");
         Assert.True(piece.GetComponent<UnirObjetos>().child.GetComponent<Animator>().GetBool("Destroyed"));
         Assert.Equal(RigidbodyConstraints2D.FreezeAll, piece.GetComponent<Rigidbody2D>().constraints);
+        Assert.Equal(RigidbodyConstraints2D.FreezeAll, piece.GetComponent<UnirObjetos>().child.GetComponent<Rigidbody2D>().constraints);
         Run("wait 1");
         Assert.DoesNotContain(piece, Engine.objects);
         Assert.Equal("1", Status("stack"));
@@ -160,11 +157,11 @@ public class GameTests
     public void A_breaker_breaks_the_touched_piece_and_all_above_it()
     {
         Stack(6);
-        var breaker = Loose<RomperObj>();
+        var breaker = Loose(Host.LooseBreaker);
         var angle = breaker.transform.rotation.eulerAngles.z;
         Run("wait 0.1");
         Assert.True(breaker.transform.rotation.eulerAngles.z > angle);
-        breaker = Loose<RomperObj>();
+        breaker = Loose(Host.LooseBreaker);
         Run("smash 2");
         Assert.True(breaker.GetComponent<RomperObj>().child.GetComponent<Animator>().GetBool("Touch"));
         Assert.Equal("2", Status("stack"));
@@ -181,7 +178,7 @@ public class GameTests
     public void A_breaker_on_the_base_breaks_nothing()
     {
         Stack(2);
-        Loose<RomperObj>();
+        Loose(Host.LooseBreaker);
         Run("smash base", "wait 1");
         Assert.Equal("2", Status("stack"));
         Assert.Contains(Piece(1), Engine.objects);
