@@ -147,8 +147,7 @@ public static class Host
                 case "hold":
                     var key = Enum.Parse<KeyCode>(word[1], true);
                     Input.held.Add(key);
-                    Frames(word[2]);
-                    Input.held.Remove(key);
+                    try { Frames(word[2]); } finally { Input.held.Remove(key); }
                     return null;
                 case "press": Input.down.Add(Enum.Parse<KeyCode>(word[1], true)); Engine.Step(); return null;
                 case "click":

@@ -102,8 +102,8 @@ public class GameTests
     {
         Run("wait 2");
         Assert.False(Find("SpawnSystem").GetComponent<Renderer>().enabled);
-        Assert.NotEmpty(Clones(9).Where(g => g.transform.position.y == 3));
-        Assert.NotEmpty(Clones(9).Where(g => g.transform.position.y == 1));
+        Assert.Contains(Clones(9), g => g.transform.position.y == 3);
+        Assert.Contains(Clones(9), g => g.transform.position.y == 1);
     }
 
     [Fact]
