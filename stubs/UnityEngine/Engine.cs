@@ -39,7 +39,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             foreach (var b in Running().Where(b => !b.alive)) { b.alive = true; Send(b, "OnEnable"); }
             foreach (var b in Running().Where(b => !b.started)) { b.started = true; Send(b, "Start"); }
-            foreach (var b in Running()) Send(b, "Update");
+            foreach (var b in Running().Where(b => b.started)) Send(b, "Update");
             foreach (var i in invokes.Where(i => i.due <= Time.time).ToList()) { invokes.Remove(i); Send(i.b, i.method); }
             foreach (var d in destroys.Where(d => d.due <= Time.time).ToList()) { destroys.Remove(d); End(d.obj as GameObject); }
             Input.down.Clear();
