@@ -186,18 +186,19 @@ public static class Host
         for (var n = Math.Round(float.Parse(seconds, CultureInfo.InvariantCulture) / Engine.frameTime); n > 0; n--) Engine.Step();
     }
 
-    static GameObject Find(string name) => Engine.objects.LastOrDefault(g => g.name == name);
+    public static GameObject Find(string name) => Engine.objects.LastOrDefault(g => g.name == name);
 
     // A loose piece or breaker has started (its Start set selfObject) and not yet touched anything.
     public static bool LoosePiece(GameObject g) => g.GetComponent<UnirObjetos>() is UnirObjetos u && u.selfObject != null && !u.joined && !u.stopped;
     public static bool LooseBreaker(GameObject g) => g.GetComponent<RomperObj>() is RomperObj r && r.selfObject != null && !r.touched;
 
-    static GameObject Top() => ControllerPila.contadorPila > 0 ? Stacked((ControllerPila.contadorPila - 1).ToString()) : Find("Pila");
+    static GameObject Top() => ControllerPila.contadorPila > 0 ? Piece(ControllerPila.contadorPila - 1) : Find("Pila");
 
-    static GameObject Stacked(string id)
+    static GameObject Stacked(string id) => id == "base" ? Find("Pila") : Piece(int.Parse(id));
+
+    // Stacked piece k, while it is in the stack's count and not yet gone.
+    static GameObject Piece(int k)
     {
-        if (id == "base") return Find("Pila");
-        var k = int.Parse(id);
         var piece = k >= 0 && k < ControllerPila.contadorPila ? GameObject.FindWithTag("PilaController")?.GetComponent<ControllerPila>().arr[k] : null;
         return Engine.objects.Contains(piece) ? piece : null;
     }

@@ -27,7 +27,6 @@ public class GameTests
     static string Status(string key) =>
         Host.Status().Split(' ').First(word => word.StartsWith(key + "=")).Substring(key.Length + 1);
 
-    static GameObject Find(string name) => Engine.objects.Last(g => g.name == name);
     static GameObject Piece(int id) => GameObject.FindWithTag("PilaController").GetComponent<ControllerPila>().arr[id];
     static GameObject[] Clones(float x) => Engine.objects.Where(g => g.name.EndsWith("(Clone)") && g.transform.position.x == x).ToArray();
 
@@ -42,7 +41,11 @@ public class GameTests
     static void Stack(int count)
     {
         Engine.Step();
-        while (ControllerPila.contadorPila < count && Loose(Host.LoosePiece) != null) Run("catch");
+        while (ControllerPila.contadorPila < count)
+        {
+            Loose(Host.LoosePiece);
+            Run("catch");
+        }
     }
 
     [Fact]
@@ -73,8 +76,8 @@ public class GameTests
     public void Follow_keeps_the_view_and_the_stack_base_on_the_player()
     {
         Run("hold A 1");
-        Assert.Equal(-5, Find("PlayerView").transform.position.x, 3);
-        Assert.Equal(-5, Find("Pila").transform.position.x, 3);
+        Assert.Equal(-5, Host.Find("PlayerView").transform.position.x, 3);
+        Assert.Equal(-5, Host.Find("Pila").transform.position.x, 3);
     }
 
     [Fact]
@@ -101,7 +104,7 @@ public class GameTests
     public void Waves_spawn_at_both_spawners_and_hide_the_system()
     {
         Run("wait 2");
-        Assert.False(Find("SpawnSystem").GetComponent<Renderer>().enabled);
+        Assert.False(Host.Find("SpawnSystem").GetComponent<Renderer>().enabled);
         Assert.Contains(Clones(9), g => g.transform.position.y == 3);
         Assert.Contains(Clones(9), g => g.transform.position.y == 1);
     }
@@ -111,7 +114,7 @@ public class GameTests
     {
         Stack(1);
         var piece = Piece(0);
-        Assert.Same(Find("Pila").transform, piece.transform.parent);
+        Assert.Same(Host.Find("Pila").transform, piece.transform.parent);
         Assert.Equal(Color.green, piece.GetComponent<MeshRenderer>().material.color);
         Assert.True(piece.GetComponent<Rigidbody2D>().isKinematic);
         Assert.Equal(RigidbodyConstraints2D.FreezeAll, piece.GetComponent<Rigidbody2D>().constraints);
@@ -252,7 +255,7 @@ public class GameTests
         Assert.Equal(("track2", "True"), (Status("music"), Status("loop")));
         Run("song 5");
         Assert.Equal(("lose", "False"), (Status("music"), Status("loop")));
-        Find("MusicBox").GetComponent<MusicBox>().pista3 = true;
+        Host.Find("MusicBox").GetComponent<MusicBox>().pista3 = true;
         Run("wait 0.04");
         Assert.Equal("track3", Status("music"));
     }
@@ -262,7 +265,7 @@ public class GameTests
     {
         Run("wait 1");
         Assert.Equal("0.1", Status("bg"));
-        Assert.Equal((17.78f, 10f), (MathF.Round(Find("Background").transform.localScale.x, 2), Find("Background").transform.localScale.y));
-        Assert.Equal((20.78f, 5f), (MathF.Round(Find("Hills").transform.localScale.x, 2), Find("Hills").transform.localScale.y));
+        Assert.Equal((17.78f, 10f), (MathF.Round(Host.Find("Background").transform.localScale.x, 2), Host.Find("Background").transform.localScale.y));
+        Assert.Equal((20.78f, 5f), (MathF.Round(Host.Find("Hills").transform.localScale.x, 2), Host.Find("Hills").transform.localScale.y));
     }
 }

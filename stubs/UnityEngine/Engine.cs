@@ -37,9 +37,11 @@ namespace UnityEngine
         {
             Time.deltaTime = frameTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            foreach (var b in Running().Where(b => !b.alive)) { b.alive = true; Send(b, "OnEnable"); }
-            foreach (var b in Running().Where(b => !b.started)) { b.started = true; Send(b, "Start"); }
-            foreach (var b in Running().Where(b => b.started)) Send(b, "Update");
+            var running = objects.Where(g => g.activeInHierarchy)
+                .SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
+            foreach (var b in running.Where(b => !b.alive)) { b.alive = true; Send(b, "OnEnable"); }
+            foreach (var b in running.Where(b => !b.started)) { b.started = true; Send(b, "Start"); }
+            foreach (var b in running) Send(b, "Update");
             foreach (var i in invokes.Where(i => i.due <= Time.time).ToList()) { invokes.Remove(i); Send(i.b, i.method); }
             foreach (var d in destroys.Where(d => d.due <= Time.time).ToList()) { destroys.Remove(d); End(d.obj as GameObject); }
             Input.down.Clear();
@@ -55,9 +57,6 @@ namespace UnityEngine
                     Send(m, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? collider : new Collision2D { collider = collider });
             }
         }
-
-        static List<MonoBehaviour> Running() => objects.Where(g => g.activeInHierarchy)
-            .SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
 
         internal static void Send(MonoBehaviour b, string method, object arg = null)
         {
