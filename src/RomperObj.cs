@@ -67,7 +67,7 @@ public class RomperObj : MonoBehaviour
                     for(int i = idPila; i < lengthPila; i++) {
                         Break(i);
                     }
-                    ControllerPila.contadorPila = idPila;
+                    ControllerPila.contadorPila = Mathf.Min(idPila, lengthPila);
                 }
             }
             catch (System.NullReferenceException) {

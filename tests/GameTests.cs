@@ -175,6 +175,13 @@ public class GameTests
         Assert.Contains(Piece(1), Engine.objects);
         Run("catch");
         Assert.Equal("3", Status("stack"));
+        // A breaker that meets a piece that E let go of, still falling, leaves the count as it is.
+        var dropped = Piece(2);
+        breaker = Loose(Host.LooseBreaker);
+        Run("press e", "press e");
+        Engine.Collide(breaker, dropped, false);
+        Engine.Step();
+        Assert.Equal("1", Status("stack"));
     }
 
     [Fact]

@@ -41,6 +41,8 @@ namespace UnityEngine
             float m = t % (2 * length);
             return m <= length ? m : 2 * length - m;
         }
+
+        public static int Min(int a, int b) => Math.Min(a, b);
     }
 
     public static class Random
