@@ -51,7 +51,7 @@ public class UnirObjetos : MonoBehaviour
                 //acumular los objetos en la pila
                 idPila = ControllerPila.contadorPila;
                 controller = GameObject.FindWithTag("PilaController");
-                controller.GetComponent<ControllerPila>().arr[idPila] = selfObject.gameObject;
+                controller.GetComponent<ControllerPila>().arr[idPila] = selfObject;
                 ControllerPila.contadorPila++;
             }
             else
