@@ -21,8 +21,8 @@ public class PlayerDie : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        currentTime -= Time.deltaTime * 1f;
-        slider.value += Time.deltaTime * 1f;
+        currentTime -= Time.deltaTime;
+        slider.value += Time.deltaTime;
         if(currentTime <= 0)
         {
             PlayerDiedEndGame();
